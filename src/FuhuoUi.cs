@@ -87,7 +87,7 @@ public class FuhuoUi : MonoBehaviour
         // back.
         jixu.SetActive(true);
         GameManager.gm.Fuhuo.SetActive(false);
-       GameObject.FindObjectOfType<Movement>().ReturnPos();
+       GameObject.FindObjectOfType<CameraMovement>().Returnpos();
     }
 
 }
