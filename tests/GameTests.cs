@@ -115,4 +115,146 @@ public class GameTests
         Assert.Same(loaded, image.sprite);
         UnityEngine.Object.Destroy(holder);
     }
+
+    [Fact]
+    public void BridgeReachesTheActivityOnAndroidOnly()
+    {
+        ADManager ad = ADManager.Instance;
+        GameActivity.GiftFlags[7] = 1;
+        GameActivity.Calls.Clear();
+        ad.OpenAd("a");
+        ad.CloseAd("b");
+        ad.IsAdReady("c");
+        ad.ShockPhone();
+        ad.TJCustomEvent("start");
+        ad.TJCustomEvent("level", "3");
+        ad.OrderPay(1);
+        ad.OrderPay(2, "coins");
+        ad.OrderPay(3, 600, "gift");
+        ad.UseCDKey("KEY1");
+        Assert.Equal(1, ad.GetGiftCtrlFlagUse(7));
+        ad.OpenActivityPage();
+        ad.OpenActivityNotice();
+        ad.OpenRank();
+        ad.OpenUserAgreement();
+        ad.ExitGame();
+        ad.OnIconClicked(4);
+        ad.GetIconURL(0);
+        ad.GetIconCount();
+        AndroidManager.OpenExitGame();
+        AndroidManager.IsSupportExit();
+        AndroidManager.IsMoreGameBtn();
+        AndroidManager.OpenMoreGame();
+        Assert.Equal(new[] { "openAd(a)", "closeAd(b)", "isAdReady(c)", "ShockPhone()", "TJCustomEvent(start)",
+            "TJCustomEvent(level, 3)", "orderPay(1)", "orderPay(2, coins)", "orderPay(3, 600, gift)", "useCDKey(KEY1)",
+            "getGiftCtrlFlagUse(7)", "openActivity()", "openActivityNotice()", "openRank()", "openUserAgreement()",
+            "exitGame()", "OnIconClicked(4)", "GetIconURL(0)", "GetIconCount()", "openExitGame()", "isSupportExit()",
+            "isMoreGameBtn()", "openMoreGame()" }, GameActivity.Calls);
+        Frames(1);
+
+        Application.platform = RuntimePlatform.WindowsEditor;
+        GameActivity.Calls.Clear();
+        ad.OpenAd("a");
+        ad.IsAdReady("c");
+        ad.OrderPay(3, 600, "gift");
+        ad.UseCDKey("KEY1");
+        Assert.Equal(0, ad.GetGiftCtrlFlagUse(7));
+        Application.platform = RuntimePlatform.Android;
+        Assert.Empty(GameActivity.Calls);
+        GameActivity.GiftFlags.Clear();
+    }
+
+    static bool ReviveButtonShownAfterAdCheck()
+    {
+        ADManager.Instance.IsAdReady("level_fail_mfzs");
+        Frames(1);
+        GameObject fuhuo = Scene.Find("Canvas/Fuhuo");
+        fuhuo.SetActive(true);
+        bool shown = Scene.Find("Canvas/Fuhuo/Button").activeSelf;
+        fuhuo.SetActive(false);
+        return shown;
+    }
+
+    [Fact]
+    public void AdReadinessShowsOrHidesTheReviveButton()
+    {
+        Assert.True(ReviveButtonShownAfterAdCheck());
+        GameActivity.AdLoaded = false;
+        Assert.False(ReviveButtonShownAfterAdCheck());
+        GameActivity.AdLoaded = true;
+    }
+
+    [Fact]
+    public void RevivesByVideoOrSkipsToLevelFail()
+    {
+        GameObject fuhuo = Scene.Find("Canvas/Fuhuo");
+        AudioSource audio = Scene.Find("ADManager").GetComponent<AudioSource>();
+        Transform camera = Scene.Find("Main Camera").transform;
+        GameManager.gm.isMove = false;
+        float z = camera.position.z;
+
+        fuhuo.SetActive(true);
+        GameActivity.Calls.Clear();
+        Scene.Find("Canvas/Fuhuo/Button").GetComponent<Button>().onClick.Invoke();
+        Assert.Equal("openAd(level_fail_mfzs)", GameActivity.Calls[0]);
+        Assert.False(audio.enabled);
+        Frames(1);
+        Assert.True(Scene.Find("Canvas/jixu").activeSelf);
+        Assert.False(fuhuo.activeSelf);
+        Assert.Equal(z + 5, camera.position.z, 4);
+        Assert.True(audio.enabled);
+
+        GameActivity.VideoWatched = false;
+        fuhuo.SetActive(true);
+        Scene.Find("Canvas/Fuhuo/Button").GetComponent<Button>().onClick.Invoke();
+        Frames(1);
+        Assert.True(GameManager.gm.LevelFailUI.activeSelf);
+        Assert.False(fuhuo.activeSelf);
+        Assert.True(audio.enabled);
+
+        GameActivity.VideoWatched = true;
+        GameManager.gm.LevelFailUI.SetActive(false);
+        Scene.Find("Canvas/jixu").SetActive(false);
+        GameManager.gm.isMove = true;
+    }
+
+    static bool[] IconRowsShownWith(int count)
+    {
+        GameActivity.IconURLs.Clear();
+        for (int i = 0; i < count; i++)
+        {
+            GameActivity.IconURLs.Add(Png(i + 1, 1));
+        }
+        IconManager.Instance.OpenIcons();
+        Frames(1);
+        return new[] { Scene.Find("IconManager/topIcons").activeSelf, Scene.Find("IconManager/bottomIcons").activeSelf };
+    }
+
+    static float IconWidth(string path)
+    {
+        return Scene.Find("IconManager/" + path).GetComponent<Image>().sprite.rect.width;
+    }
+
+    [Fact]
+    public void IconsPickRowsShowPhoneIconsAndSwapOnClick()
+    {
+        Assert.Equal(new[] { false, true }, IconRowsShownWith(9));
+        string[] buttons = { "bottomIcons/Icon01", "bottomIcons/Icon02", "bottomIcons/Icon03", "bottomIcons/Icon04", "topIcons/Icon05", "topIcons/Icon06" };
+        for (int i = 0; i < 6; i++)
+        {
+            Assert.Equal(i + 1, IconWidth(buttons[i]));
+        }
+
+        GameActivity.Calls.Clear();
+        Scene.Find("IconManager/bottomIcons/Icon02").GetComponent<Button>().onClick.Invoke();
+        Frames(1);
+        Assert.Contains("OnIconClicked(1)", GameActivity.Calls);
+        Assert.Contains(IconWidth("bottomIcons/Icon02"), new[] { 7f, 8f, 9f });
+
+        IconManager.Instance.CloseIcons();
+        Assert.Equal(new[] { false, false }, new[] { Scene.Find("IconManager/topIcons").activeSelf, Scene.Find("IconManager/bottomIcons").activeSelf });
+        Assert.Equal(new[] { true, false }, IconRowsShownWith(3));
+        Assert.Equal(new[] { false, false }, IconRowsShownWith(1));
+        GameActivity.IconURLs.Clear();
+    }
 }

@@ -11,10 +11,10 @@ namespace UnityEngine
         {
         }
 
-        // UnityPlayer's currentActivity is the only static field asked for; there is no activity yet.
+        // UnityPlayer's currentActivity is the only static field asked for: the game's activity stand-in.
         public T GetStatic<T>(string fieldName)
         {
-            return default;
+            return (T)(object)new AndroidJavaObject(new GameActivity());
         }
     }
 

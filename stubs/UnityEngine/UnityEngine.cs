@@ -212,10 +212,27 @@ namespace UnityEngine
     public static class PlayerLoop
     {
         public static readonly List<GameObject> Objects = new List<GameObject>();
+        private static readonly Queue<(string target, string method, string arg)> messages = new Queue<(string, string, string)>();
 
-        // Runs one frame: due Starts, FixedUpdate, one step of each coroutine, LateUpdate.
+        // The phone's answer to the game: delivered at the start of the next frame to each behaviour of the
+        // active object of that name.
+        public static void UnitySendMessage(string target, string method, string arg)
+        {
+            messages.Enqueue((target, method, arg));
+        }
+
+        // Runs one frame: sent messages, due Starts, FixedUpdate, one step of each coroutine, LateUpdate.
         public static void RunFrame()
         {
+            for (int n = messages.Count; n > 0; n--)
+            {
+                (string target, string method, string arg) = messages.Dequeue();
+                GameObject go = Objects.FirstOrDefault(g => g.name == target && g.activeInHierarchy);
+                foreach (MonoBehaviour behaviour in go?.GetComponents<MonoBehaviour>() ?? new MonoBehaviour[0])
+                {
+                    behaviour.Call(method, arg);
+                }
+            }
             List<MonoBehaviour> live = Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
             void Each(Action<MonoBehaviour> step)
             {
