@@ -13,7 +13,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        public string name { get; set; }
 
         // Only game objects are destroyed here: the object and its children leave the scene for good.
         public static void Destroy(Object obj)
