@@ -227,6 +227,11 @@ public class GameTests
         }
         IconManager.Instance.OpenIcons();
         Frames(1);
+        return IconRows();
+    }
+
+    static bool[] IconRows()
+    {
         return new[] { Scene.Find("IconManager/topIcons").activeSelf, Scene.Find("IconManager/bottomIcons").activeSelf };
     }
 
@@ -252,7 +257,7 @@ public class GameTests
         Assert.Contains(IconWidth("bottomIcons/Icon02"), new[] { 7f, 8f, 9f });
 
         IconManager.Instance.CloseIcons();
-        Assert.Equal(new[] { false, false }, new[] { Scene.Find("IconManager/topIcons").activeSelf, Scene.Find("IconManager/bottomIcons").activeSelf });
+        Assert.Equal(new[] { false, false }, IconRows());
         Assert.Equal(new[] { true, false }, IconRowsShownWith(3));
         Assert.Equal(new[] { false, false }, IconRowsShownWith(1));
         GameActivity.IconURLs.Clear();
