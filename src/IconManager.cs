@@ -178,6 +178,9 @@ public class IconManager : MonoBehaviour
         }
         else if (iconCount >= 2 && iconCount < 4)
         {
+            // The top row's buttons 5 and 6 show icons 0 and 1.
+            SetSprite(5, 0);
+            SetSprite(6, 1);
             ShowIcon(true, false);
         }
         else if (iconCount >= 4 && iconCount < 6)

@@ -259,6 +259,9 @@ public class GameTests
         IconManager.Instance.CloseIcons();
         Assert.Equal(new[] { false, false }, IconRows());
         Assert.Equal(new[] { true, false }, IconRowsShownWith(3));
+        Assert.Equal(new[] { 1f, 2f }, new[] { IconWidth("topIcons/Icon05"), IconWidth("topIcons/Icon06") });
+        Scene.Find("IconManager/topIcons/Icon05").GetComponent<Button>().onClick.Invoke();
+        Assert.Contains("OnIconClicked(0)", GameActivity.Calls);
         Assert.Equal(new[] { false, false }, IconRowsShownWith(1));
         GameActivity.IconURLs.Clear();
     }
