@@ -10,7 +10,7 @@ public class FuhuoUi : MonoBehaviour
     public Text text;
     public GameObject jixu;
 	// 当前旋转角度
-    float rotatoion;
+    float rotation;
     float num = 10;
     void OnEnable() {
         Debug.Log("当前执行复活界面代码"+ AdButtonManager.Instance.level_fail);
@@ -46,8 +46,8 @@ public class FuhuoUi : MonoBehaviour
         text.text = System.Math.Floor(num).ToString();
 
         // At the default 0.02 s fixed step, this turns the image 72 degrees per second.
-        rotatoion -= 1.44f;
-        Vector3 v3 = new Vector3(0, 0, rotatoion);
+        rotation -= 1.44f;
+        Vector3 v3 = new Vector3(0, 0, rotation);
         Quaternion rota = Quaternion.Euler(v3);
         transform.Find("Image").gameObject.transform.rotation = rota;
     }
