@@ -47,9 +47,7 @@ public class FuhuoUi : MonoBehaviour
 
         // At the default 0.02 s fixed step, this turns the image 72 degrees per second.
         rotation -= 1.44f;
-        Vector3 v3 = new Vector3(0, 0, rotation);
-        Quaternion rota = Quaternion.Euler(v3);
-        transform.Find("Image").gameObject.transform.rotation = rota;
+        transform.Find("Image").rotation = Quaternion.Euler(new Vector3(0, 0, rotation));
     }
 	//看广告期间不计时
     public void isReturn() {
