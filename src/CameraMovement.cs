@@ -3,52 +3,52 @@ using UnityEngine;
 
 public class CameraMovement : MonoBehaviour
 {
-    int camer;
+    int buildIndex;
     //控制相机的速率
     public double cameraSpeed = 3;
     void OnEnable() {
         // The build index picks the speed factor, adding 1% for each band of five scenes. For
         // example, index 23 gives 3 × 1.05 = 3.15, and index 0 keeps the base. The factor
         // multiplies the current value, so every OnEnable on the same component compounds it.
-        camer = UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex;
+        buildIndex = UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex;
         transform.position = new Vector3(0f, 0f, -4F);
-        if (camer>45)
+        if (buildIndex>45)
         {
             cameraSpeed = (float)cameraSpeed * 1.1;
         }
-        else if (camer>40)
+        else if (buildIndex>40)
         {
             cameraSpeed = (float)cameraSpeed * 1.09;
         }
-        else if (camer > 35)
+        else if (buildIndex > 35)
         {
             cameraSpeed = (float)cameraSpeed * 1.08;
         }
-        else if (camer > 30)
+        else if (buildIndex > 30)
         {
             cameraSpeed = (float)cameraSpeed * 1.07;
         }
-        else if (camer > 25)
+        else if (buildIndex > 25)
         {
             cameraSpeed = (float)cameraSpeed * 1.06;
         }
-        else if (camer > 20)
+        else if (buildIndex > 20)
         {
             cameraSpeed = (float)cameraSpeed * 1.05;
         }
-        else if (camer > 15)
+        else if (buildIndex > 15)
         {
             cameraSpeed = (float)cameraSpeed * 1.04;
         }
-        else if (camer > 10)
+        else if (buildIndex > 10)
         {
             cameraSpeed = (float)cameraSpeed * 1.03;
         }
-        else if (camer > 5)
+        else if (buildIndex > 5)
         {
             cameraSpeed = (float)cameraSpeed * 1.02;
         }
-        else if (camer>0)
+        else if (buildIndex>0)
         {
             cameraSpeed = (float)cameraSpeed * 1.01;
         }
