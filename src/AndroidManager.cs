@@ -69,8 +69,7 @@ public class AndroidManager : MonoBehaviour
     {
         if (m_curActivity != null)
         {
-            int flag = m_curActivity.Call<int>("getGiftCtrlFlagUse", giftId);
-            return flag;
+            return m_curActivity.Call<int>("getGiftCtrlFlagUse", giftId);
         }
 		// This is 0 when there is no activity.
 		return 0;
@@ -160,8 +159,7 @@ public class AndroidManager : MonoBehaviour
     {
         if (m_curActivity != null)
         {
-            bool flag = m_curActivity.Call<bool>("isMoreGameBtn");
-            return flag;
+            return m_curActivity.Call<bool>("isMoreGameBtn");
         }
         return false;
     }
